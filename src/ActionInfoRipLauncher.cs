@@ -86,9 +86,8 @@ namespace AppRipLauncher
             if (i_argBat == null) {
                 return "";
             }
-            // Reached only when -b was given; i_argMode must then be set too, or CompareTo on null
-            // throws.
-            if (i_argMode.CompareTo(ARG_MODE_PROFILEMANAGER) == 0)
+            // Compared from the constant, so that -b without -m (i_argMode null) does not throw.
+            if (ARG_MODE_PROFILEMANAGER.CompareTo(i_argMode) == 0)
             {
                 // Profile manager mode forwards the sequence without ARG_KEY_RIP; every other mode
                 // appends it inside the quotes, e.g. -b:"-f:x.bat -k:miwsrip".

@@ -29,8 +29,12 @@ namespace AppRipLauncher
                 // later colons.
                 sArg = argMsg[icnt].Split(s, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
 
-                // An argument with no colon leaves one element, and sArg[1] below then throws; an
-                // empty argument leaves none and sArg[0] throws.
+                // An argument with no colon, or with nothing after it, sets nothing.
+                if (sArg.Length < 2)
+                {
+                    continue;
+                }
+
                 switch (sArg[0])
                 {
                     case "-m":
@@ -78,9 +82,8 @@ namespace AppRipLauncher
             // is broken into several tokens.
             argAll = argMsg.Replace("\"", "");
 
-            // StringSplitOptions.None keeps empty tokens from double spaces; such a token leaves
-            // an empty array and sArg[0] then throws.
-            sArgInfo = argAll.Split(s, System.StringSplitOptions.None);
+            // Empty tokens from double, leading or trailing spaces are dropped.
+            sArgInfo = argAll.Split(s, System.StringSplitOptions.RemoveEmptyEntries);
             for (icnt = 0; icnt < sArgInfo.Length; icnt++)
             {
                 sArg = new string[2];
@@ -153,8 +156,9 @@ namespace AppRipLauncher
             // If -b had no -f token, BatFileName is null and the path ends at the Bin folder.
             appname = dirPath + "\\Bin\\" + ActionInfoRipLauncher.Instance.BatFileName;
             arg = ActionInfoRipLauncher.Instance.BatFileArg + " " + ActionInfoRipLauncher.Instance.getArgRipReg();
-            // Throws if -m was not given, since ArgMode is then null.
-            if (ActionInfoRipLauncher.Instance.ArgMode.CompareTo(ActionInfoRipLauncher.ARG_MODE_CHANGE_FOLDER) == 0)
+            // Compared from the constant, so that a missing -m (ArgMode null) is not chf and does not
+            // throw.
+            if (ActionInfoRipLauncher.ARG_MODE_CHANGE_FOLDER.CompareTo(ActionInfoRipLauncher.Instance.ArgMode) == 0)
             {
                 // Only change-folder mode needs the registry key switch passed straight on to the
                 // batch file.
@@ -213,8 +217,8 @@ namespace AppRipLauncher
                 //シェルを使用しない
                 p.StartInfo.UseShellExecute = false;
 
-                //表示するWindowが標準出力する文字列を取得する
-                p.StartInfo.RedirectStandardOutput = true;
+                //Standard output is handed on, not redirected to a pipe that nothing reads
+                p.StartInfo.RedirectStandardOutput = false;
 
                 //起動するWindowズを指定する
                 p.StartInfo.FileName = appName;
@@ -234,6 +238,7 @@ namespace AppRipLauncher
             catch (Exception e)
             {
                 Console.WriteLine("Message:[" + e.Message + "] StackTrace:[" + e.StackTrace + "]");
+                MessageBox.Show(e.Message);
             }
             finally
             {

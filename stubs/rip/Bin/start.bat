@@ -1,7 +1,7 @@
 #!/bin/sh
 # Stand-in for a batch file in the Bin folder of the RIP install, which can't be had here.
 # Prints its name, the folder it runs in and each argument, a line each, to standard error:
-# the launcher redirects the child's standard output and never reads it.
+# standard output also carries the launcher's own messages.
 {
     basename "$0"
     pwd
