@@ -94,7 +94,10 @@ namespace AppRipLauncher.Tests
         [InlineData("-n:AppMIWSLauncher.exe", "-w:NoSuchKey")]
         public void MissingInstallShowsMessageAndStartsNothing(params string[] keyArgs)
         {
-            Assert.Empty(Launch(new string[0], true, new[] { "-m:rlp", "-b:-f:start.bat -a:1" }.Concat(keyArgs).ToArray()));
+            // Mono's Windows Forms may print a warning of its own on standard error; no stand-in's
+            // name may be there.
+            Assert.DoesNotContain(Launch(new string[0], true, new[] { "-m:rlp", "-b:-f:start.bat -a:1" }.Concat(keyArgs).ToArray()),
+                line => line == "start.bat" || line == "AppMIWSLauncher.exe");
         }
 
         [Fact]
