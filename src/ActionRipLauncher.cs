@@ -24,7 +24,6 @@ namespace AppRipLauncher
 
             for (icnt = 0; icnt < argMsg.Length; icnt++)
             {
-                sArg = new string[2];
                 // Splits at the first colon only, so a value holding a path like C:\x keeps its
                 // later colons.
                 sArg = argMsg[icnt].Split(s, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
@@ -86,7 +85,6 @@ namespace AppRipLauncher
             sArgInfo = argAll.Split(s, System.StringSplitOptions.RemoveEmptyEntries);
             for (icnt = 0; icnt < sArgInfo.Length; icnt++)
             {
-                sArg = new string[2];
                 sArg = sArgInfo[icnt].Split(s2, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
                 if (sArg[0] == "-f")
                 {
