@@ -19,14 +19,14 @@ namespace AppRipLauncher
         public void analyzeArg(string[] argMsg)
         {
             string[] sArg;
-            string[] s = { ":" }; 
+            string[] colonSeparator = { ":" }; 
             int icnt = 0 ;
 
             for (icnt = 0; icnt < argMsg.Length; icnt++)
             {
                 // Splits at the first colon only, so a value holding a path like C:\x keeps its
                 // later colons.
-                sArg = argMsg[icnt].Split(s, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
+                sArg = argMsg[icnt].Split(colonSeparator, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
 
                 // An argument with no colon, or with nothing after it, sets nothing.
                 if (sArg.Length < 2)
@@ -71,8 +71,8 @@ namespace AppRipLauncher
         {
             string[] sArgInfo;
             string[] sArg;
-            string[] s = { " " };
-            string[] s2 = { ":" };
+            string[] spaceSeparator = { " " };
+            string[] colonSeparator = { ":" };
             string argAll;
             string argInfoBefor;
             int icnt = 0;
@@ -82,10 +82,10 @@ namespace AppRipLauncher
             argAll = argMsg.Replace("\"", "");
 
             // Empty tokens from double, leading or trailing spaces are dropped.
-            sArgInfo = argAll.Split(s, System.StringSplitOptions.RemoveEmptyEntries);
+            sArgInfo = argAll.Split(spaceSeparator, System.StringSplitOptions.RemoveEmptyEntries);
             for (icnt = 0; icnt < sArgInfo.Length; icnt++)
             {
-                sArg = sArgInfo[icnt].Split(s2, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
+                sArg = sArgInfo[icnt].Split(colonSeparator, 2, StringSplitOptions.RemoveEmptyEntries);  //最初に出たコロンで2要素に分解（要素１はファイル名になるため）
                 if (sArg[0] == "-f")
                 {
                     ActionInfoRipLauncher.Instance.BatFileName = sArg[1];
