@@ -205,7 +205,7 @@ namespace AppRipLauncher
         }
         
 
-        private void AppExecute(string appName, string arg, string directory, bool isWindowdisp)
+        private void AppExecute(string appName, string arg, string directory, bool createNoWindow)
         {
             try
             {
@@ -228,7 +228,7 @@ namespace AppRipLauncher
                 p.StartInfo.WorkingDirectory = directory;
 
                 //ウィンドウ表示
-                p.StartInfo.CreateNoWindow = isWindowdisp;
+                p.StartInfo.CreateNoWindow = createNoWindow;
 
                 //起動する
                 p.Start();
