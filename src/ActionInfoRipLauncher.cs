@@ -103,9 +103,8 @@ namespace AppRipLauncher
         /// </summary>
         public string getArgRipReg()
         {
-            // Reference comparison against the constant; a value parsed from the command line is a
-            // new string, so it still matches by string equality via the string operator and
-            // yields "".
+            // The string == operator compares values, so -r given with the default key also yields
+            // "".
             if (ArgRipReg == ActionInfoRipLauncher.REG_KEY_RIP)
             {
                 return "";
